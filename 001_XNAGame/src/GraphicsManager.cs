@@ -184,13 +184,9 @@ namespace XNAGame
         public void Render()
         {
             graphicsDev.Clear(Color.Black);
-            spriteBatch.Begin(SpriteBlendMode.AlphaBlend, SpriteSortMode.Deferred, SaveStateMode.None);
-            
-            spriteBatch.GraphicsDevice.SamplerStates[0].MagFilter = TextureFilter.Linear;
-            spriteBatch.GraphicsDevice.SamplerStates[0].MinFilter = TextureFilter.Linear;
-            // Wrap addressing lets textures tile when source rectangles exceed the texture size.
-            spriteBatch.GraphicsDevice.SamplerStates[0].AddressU = TextureAddressMode.Wrap;
-            spriteBatch.GraphicsDevice.SamplerStates[0].AddressV = TextureAddressMode.Wrap;
+            // Linear filtering with wrap addressing lets textures tile when source rectangles exceed
+            // the texture size.
+            spriteBatch.Begin(SpriteSortMode.Deferred, BlendState.AlphaBlend, SamplerState.LinearWrap, null, null);
             foreach(var pair in objectList)
             {
                 if (pair.Value.GetActive())
@@ -200,7 +196,7 @@ namespace XNAGame
             }
             spriteBatch.End();
 
-            spriteBatch2.Begin(SpriteBlendMode.Additive, SpriteSortMode.FrontToBack, SaveStateMode.None);
+            spriteBatch2.Begin(SpriteSortMode.FrontToBack, BlendState.Additive, SamplerState.LinearWrap, null, null);
             foreach(var pair in objectList)
             {
                 if (pair.Value.GetActive())

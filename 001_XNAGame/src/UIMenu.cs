@@ -55,7 +55,7 @@ namespace XNAGame
             isActive = _active;
         }
 
-        public int AddElement(ref UIElement uie)
+        public int AddElement<T>(ref T uie) where T : UIElement
         {
             // Ids start at 0 and only ever increase; removing an item leaves a gap that Up and
             // Down do not skip.
@@ -111,6 +111,8 @@ namespace XNAGame
         {
             return menuFontName;
         }
+
+        public void SetActiveMenuItem(int next) { SetActiveMenuItem(next, active_menu_item); }
 
         public void SetActiveMenuItem(int next, int current)
         {

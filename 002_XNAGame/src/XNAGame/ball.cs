@@ -1,5 +1,6 @@
 using System;
 using Microsoft.Xna.Framework;
+using Microsoft.Xna.Framework.Audio;
 using Microsoft.Xna.Framework.Content;
 using Microsoft.Xna.Framework.Graphics;
 using Microsoft.Xna.Framework.Input;
@@ -64,6 +65,45 @@ namespace XNAGame
         int ballcollision_win;
         int countdown_tick;
 
+
+        /// <summary>
+        /// Adds a fresh ball graphics object, drawn centred on its position, and leaves the ball
+        /// stopped, ready to aim. The sounds are loaded once for each sound manager, so calling
+        /// this again (as reset_game does) neither loses nor doubles them.
+        /// </summary>
+        public void Init(ref GraphicsManager grMan, ref SoundManager sMan, ContentManager c)
+        {
+            graphicsMan = grMan;
+            SetContentManager(ref c);
+            ballGOID = graphicsMan.AddGraphicsObject();
+            _GOball = graphicsMan.GetGraphicsObject(ballGOID);
+            _GOball.LoadTexture(BallProperties.texture);
+            _GOball.SetSize(new Vector2(BallProperties.RADIUS * 2, BallProperties.RADIUS * 2));
+            _GOball.SetAlignCentre(true);
+            _GOball.SetScrollWithWorld(true);
+            _stopped = true;
+
+            if (soundMan != sMan)
+            {
+                soundMan = sMan;
+                ballcollsion_hit = LoadSoundFX("ballcollsion_hit");
+                ballcollsion_sticky = LoadSoundFX("ballcollsion_sticky");
+                ballcollsion_powerup = LoadSoundFX("ballcollsion_powerup");
+                ballcollsion_gameover = LoadSoundFX("ballcollsion_gameover");
+                ballcollsion_spikes = LoadSoundFX("ballcollsion_spikes");
+                ballcollsion_lava = LoadSoundFX("ballcollsion_lava");
+                ballcollision_win = LoadSoundFX("ballcollision_win");
+                countdown_tick = LoadSoundFX("countdown_tick");
+            }
+        }
+
+        private int LoadSoundFX(string assetname)
+        {
+            int id = soundMan.AddSound<SoundFX>();
+            object sound = soundMan.GetLoadedSound(soundMan.LoadSound<SoundEffect>(assetname, cmanager));
+            soundMan.GetSoundObject(id).set_sound(ref sound);
+            return id;
+        }
 
         /// <summary>
         /// Get Position of spawn 
@@ -393,7 +433,7 @@ namespace XNAGame
                 for (int i=0; i < platformArray.Length; i++)
                 {
                     // Ghost platforms never collide and are skipped before any geometry work.
-                    if (Platform.PlatformData[platformArray[i].GetPlatformType()]._collisiontype == Platform.PlatformCollisonType.ghost)
+                    if (Platform.PlatformData[platformArray[i].GetPlatformType()]._collisiontype == Platform.PlatformCollisonType.nonsolid)
                     { continue; }
                                         
                     float TimeatCollision;
@@ -423,7 +463,7 @@ namespace XNAGame
                         }
                         switch (Platform.PlatformData[platformArray[i].GetPlatformType()]._collisiontype)
                         {
-                            case Platform.PlatformCollisonType.top:
+                            case Platform.PlatformCollisonType.safezone:
                                 // Top and checkpoint platforms catch the ball only when it falls
                                 // onto them (v.Y > 0) with its centre within the platform width.
                                 if (v.Y > 0)
@@ -435,7 +475,7 @@ namespace XNAGame
                                     }
                                 break;
 
-                            case Platform.PlatformCollisonType.checkpoint:
+                            case Platform.PlatformCollisonType.savezone:
                                 if (v.Y > 0)
                                     if (Math.Abs(pnc.X) < platformArray[i].GetSize().X / 2)
                                     {
@@ -448,7 +488,7 @@ namespace XNAGame
                                     }
                                 break;
 
-                            case Platform.PlatformCollisonType.sticky:
+                            case Platform.PlatformCollisonType.safezonesticky:
                                 // Sticky catches from any side; the single | evaluates both tests.
                                 if ((Math.Abs(pnc.X) < platformArray[i].GetSize().X / 2) | (Math.Abs(pnc.Y) < platformArray[i].GetSize().Y/2))
                                 {
@@ -459,18 +499,18 @@ namespace XNAGame
                                 }                                    
                                 break;
 
-                            case Platform.PlatformCollisonType.win:
+                            case Platform.PlatformCollisonType.goal:
                                 if (v.Y > 0)
                                     if (Math.Abs(pn.X) < 2f)
                                         win();
                                 break;
 
-                            case Platform.PlatformCollisonType.deadly1: //spikes
+                            case Platform.PlatformCollisonType.deathzone_spikes: //spikes
                                 soundMan.GetSoundObject(ballcollsion_spikes).vplay();
                                 gameover();
                                 break;
 
-                            case Platform.PlatformCollisonType.deadly2: //lava
+                            case Platform.PlatformCollisonType.deathzone_lava: //lava
                                 soundMan.GetSoundObject(ballcollsion_lava).vplay();
                                 gameover();
                                 break;
