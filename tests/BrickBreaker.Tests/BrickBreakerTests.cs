@@ -41,6 +41,15 @@ public class BrickBreakerTests
         GameDriver.Set(ball, "velocity", new Vector2(5, -5));
     }
 
+    /// <summary>On an end screen, Enter returns to the main menu and Escape quits.</summary>
+    static void PressOnEndScreen(Game1 game, Keys key)
+    {
+        GameDriver.Press(game, key);
+        Assert.Equal(key == Keys.Escape, GameDriver.ExitRequested(game));
+        if (key == Keys.Enter)
+            Assert.IsType<MainMenu>(Scene(game));
+    }
+
     [Fact]
     public void StartOpensTheMenuAndEnterOnPlayStartsARound()
     {
@@ -138,10 +147,7 @@ public class BrickBreakerTests
             GameDriver.Frames(game, 2);
             Assert.IsType<GameAgain>(Scene(game));
 
-            GameDriver.Press(game, key);
-            Assert.Equal(key == Keys.Escape, GameDriver.ExitRequested(game));
-            if (key == Keys.Enter)
-                Assert.IsType<MainMenu>(Scene(game));
+            PressOnEndScreen(game, key);
         }
     }
 
@@ -159,10 +165,7 @@ public class BrickBreakerTests
             GameDriver.Frames(game, 2);
             Assert.IsType<GameOver>(Scene(game));
 
-            GameDriver.Press(game, key);
-            Assert.Equal(key == Keys.Escape, GameDriver.ExitRequested(game));
-            if (key == Keys.Enter)
-                Assert.IsType<MainMenu>(Scene(game));
+            PressOnEndScreen(game, key);
         }
     }
 }
