@@ -381,7 +381,7 @@ namespace XNAGame
                         }
                     }
                     //age each spawned particle
-                    for (int i = 0; i < currentParticle; ++i)
+                    for (int i = 0; i < MAX_PARTICLES; ++i)
                     {
                         particleArray[i].timeSpentAlive += ms;
                         float amtLeft = particleArray[i].timeSpentAlive;

@@ -22,7 +22,7 @@ namespace XNAGame
             try
             {
                 XmlSerializer xs = new XmlSerializer(typeof(LevelData));
-                StreamReader sr = new StreamReader(filename);
+                using StreamReader sr = new StreamReader(filename);
                 
                 leveldata = (LevelData)xs.Deserialize(sr);
                 sr.Close();
@@ -39,7 +39,7 @@ namespace XNAGame
             try
             {
                 XmlSerializer xs = new XmlSerializer(typeof(LevelData));
-                StreamWriter sw = new StreamWriter(filename);
+                using StreamWriter sw = new StreamWriter(filename);
                 
                 xs.Serialize(sw, leveldata);
                 sw.Close();

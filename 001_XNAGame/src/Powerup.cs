@@ -157,9 +157,9 @@ namespace XNAGame
                     break;
                 //RADIUS
                 case 3:
-                    // Radius shrinks 4 per level from 24, e.g. level 2 gives 16; level 6 gives 0
-                    // and higher levels go negative, since the level is never capped.
-                    BallProperties.RADIUS = 24 - (4.0f*level);
+                    // Radius shrinks 4 per level from 24, e.g. level 2 gives 16, and stops at 4
+                    // from level 5 on, so the ball never reaches zero size.
+                    BallProperties.RADIUS = Math.Max(4f, 24 - (4.0f*level));
                     
                     bChanged = true;
                     break;

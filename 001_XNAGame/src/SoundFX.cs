@@ -16,6 +16,7 @@ namespace XNAGame
         {
             if (o != null)
             {
+                if (sei != null) { sei.Stop(); sei.Dispose(); }
                 p_sf = (SoundEffect)o;
                 sei = ((SoundEffect)o).CreateInstance();
             }
@@ -31,14 +32,17 @@ namespace XNAGame
         public override void vset_volume(float v) { if (sei == null) { return; } sei.Volume = MathHelper.Clamp(v, 0f, 1f); }
         
         /// <summary>
-        /// Stops the current instance and swaps in a fresh one, because looping has to be set
-        /// before playback starts.
+        /// Stops and releases the current instance and swaps in a fresh one at the same volume,
+        /// because looping has to be set before playback starts.
         /// </summary>
         public void rebuild()
         {
             if (sei == null) { return; }
+            float volume = sei.Volume;
             sei.Stop();
+            sei.Dispose();
             sei = p_sf.CreateInstance();
+            sei.Volume = volume;
         }
 
         /// <summary>

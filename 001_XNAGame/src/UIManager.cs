@@ -19,7 +19,7 @@ namespace XNAGame
         /// Ids start at 1 and are never reused after removal, so -1 can mean no active page.
         /// </summary>
         public int AddPage(ref UIPage uip) { uipages.Add(++p_id, uip); return p_id; }
-        public bool RemovePage(int id) { if (uipages.ContainsKey(id)) {uipages.Remove(id); return true;} return false; }
+        public bool RemovePage(int id) { if (uipages.ContainsKey(id)) {uipages.Remove(id); if (active_page == id) { active_page = -1; } return true;} return false; }
         public UIPage GetPage(int id) { if (uipages.ContainsKey(id)) { return uipages[id]; } return null; }
         public void DeactivateAllPages() { foreach (KeyValuePair<int, UIPage> uip in uipages) { uip.Value.SetActive(false); } }
         public void clear() { DeactivateAllPages(); uipages.Clear(); active_page = -1; }
@@ -34,7 +34,7 @@ namespace XNAGame
             active_page = pageID;
         }
         /// <summary>
-        /// Removing the active page without changing active_page makes this lookup throw.
+        /// Only the active page takes input; removing it leaves no page active.
         /// </summary>
         public void Update(XKeyboard xk, XMouse xm)
         {

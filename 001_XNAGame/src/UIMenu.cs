@@ -100,6 +100,10 @@ namespace XNAGame
         {
             active_menu_selection.SetActive(false);
             menuItems.Clear();
+            // Ids start again from 0, so Up and Down find the items added after this.
+            S_MENU_ID = -1;
+            active_menu_item = -1;
+            last_mouse_over = -1;
         }
 
         public void SetMenuFontName(String fname)
@@ -168,8 +172,8 @@ namespace XNAGame
             {
                 if (active_menu_item < S_MENU_ID)
                 {
-                    // Indexing without a ContainsKey check expects the next id to still exist.
-                    if (menuItems[active_menu_item + 1].GetType() != typeof(UImage))
+                    // A removed next id stops Down, as a gap is not skipped.
+                    if (menuItems.ContainsKey(active_menu_item + 1) && menuItems[active_menu_item + 1].GetType() != typeof(UImage))
                     {
                         last_mouse_over = active_menu_item - 1;
                         SetActiveMenuItem(++active_menu_item, active_menu_item - 1);
@@ -191,13 +195,13 @@ namespace XNAGame
                 {
                     if (pair.Value.GetActive())
                     {
-                        if (pair.Value.GetType() == typeof(UImage)) continue;
+                        // Only text items can be selected, so images and other elements are
+                        // skipped.
+                        if (pair.Value.GetType() != typeof(UITextbox)) continue;
 
                         //check for colision
 
                         MouseState ms = xm.GetMouseState();
-                        // The cast assumes every active element that is not an image is a
-                        // UITextbox.
                         Rectangle pairRect = ((UITextbox)(pair.Value)).BuildCollisionRectangle();
                         Point pointm = Collision.MouseStateToPoint(ms);
 
@@ -205,7 +209,7 @@ namespace XNAGame
 
                         if (Collision.RectanglePointCollision(pairRect, pointm))
                         {
-                            SetActiveMenuItem(pair.Key, last_mouse_over);
+                            SetActiveMenuItem(pair.Key);
                             last_input_method = 2;
                             last_mouse_over = pair.Key; 
                             if (xm.LeftButtonReleased())

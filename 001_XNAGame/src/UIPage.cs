@@ -85,7 +85,9 @@ namespace XNAGame
                         if (Collision.RectanglePointCollision(r, p))
                         {
                             // Tracks a single hovered element so each leave event fires once, when
-                            // the cursor moves away.
+                            // the cursor moves away, even straight onto an element met earlier.
+                            if (mouseover_last != b.Key && pageElements.ContainsKey(mouseover_last))
+                                pageElements[mouseover_last].E_MouseLeave();
                             mouseover_last = b.Key;
                             b.Value.E_MouseOver();
                             if (xm.LeftButtonReleased())
@@ -104,6 +106,8 @@ namespace XNAGame
                     {
                         if (Collision.GraphicsObjectMousePointCollision(b.Value.GetGraphicsObject(), xm.GetMouseState()))
                         {
+                            if (mouseover_last != b.Key && pageElements.ContainsKey(mouseover_last))
+                                pageElements[mouseover_last].E_MouseLeave();
                             mouseover_last = b.Key;
                             b.Value.E_MouseOver();
                             if (xm.LeftButtonReleased())

@@ -87,6 +87,79 @@ public class AstralCatapultTests : IDisposable
         Assert.Equal(1, ActiveMenu.active_menu_item);
     }
 
+    /// <summary>
+    /// The menu keeps one item chosen when the mouse takes over from the keys, and its keys and
+    /// mouse survive a removed item, a plain button and a clear.
+    /// </summary>
+    [Fact]
+    public void MenuKeysAndMouseSurviveRemovedItemsButtonsAndAClear()
+    {
+        Start();
+        UIMenu menu = ActiveMenu;
+        for (int i = 0; i < 6; i++)
+            GameDriver.Press(game, Keys.Up);
+        GameDriver.Press(game, Keys.Down);
+        int left = 0;
+        menu.GetMenuItem(1).SetOnMouseLeaveEvent(() => left++);
+        Vector2 over = menu.GetMenuItem(3).GetPosition() + new Vector2(10, 5);
+        Mouse.SetPosition((int)over.X, (int)over.Y);
+        game.RunOneFrame();
+        Assert.Equal(3, menu.active_menu_item);
+        Assert.Equal(1, left);
+        Mouse.SetPosition(470, 690);
+
+        GraphicsManager graphics = Graphics;
+        UIButton button = new UIButton();
+        GraphicsObject look = graphics.GetGraphicsObject(graphics.AddGraphicsObject());
+        button.SetGraphicsObject(ref look);
+        menu.AddElement(ref button);
+        menu.RemoveMenuItem(2);
+        GameDriver.Press(game, Keys.Up);
+        GameDriver.Press(game, Keys.Up);
+        GameDriver.Press(game, Keys.Down);
+        Assert.Equal(1, menu.active_menu_item);
+
+        menu.Clear();
+        menu.AddMenuItem(ref graphics, "First", new Vector2(140, 270));
+        menu.AddMenuItem(ref graphics, "Second", new Vector2(140, 310));
+        GameDriver.Press(game, Keys.Down);
+        GameDriver.Press(game, Keys.Down);
+        Assert.Equal("Second", Label(menu, menu.active_menu_item));
+    }
+
+    [Fact]
+    public void APageLeavesTheElementTheMouseMovedOffAndRemovingItStopsItsInput()
+    {
+        Start();
+        GraphicsManager graphics = Graphics;
+        UIPage page = new UIPage();
+        int[] left = new int[2];
+        for (int i = 0; i < 2; i++)
+        {
+            int which = i;
+            UIElement element = new UIButton();
+            GraphicsObject look = graphics.GetGraphicsObject(graphics.AddGraphicsObject());
+            look.LoadTexture("btn_test");
+            element.SetGraphicsObject(ref look);
+            ((UIButton)element).SetSize(new Vector2(50, 50));
+            element.SetPosition(new Vector2(100 + 100 * i, 100));
+            element.SetOnMouseLeaveEvent(() => left[which]++);
+            page.AddUIElement(ref element);
+        }
+        UIManager pages = GameDriver.Get<UIManager>(typeof(Game1), "uiman");
+        int id = pages.AddPage(ref page);
+        pages.SetActivePage(id);
+        Mouse.SetPosition(225, 125);
+        game.RunOneFrame();
+        Mouse.SetPosition(125, 125);
+        game.RunOneFrame();
+        Assert.Equal(new[] { 0, 1 }, left);
+
+        pages.RemovePage(id);
+        game.RunOneFrame();
+        Assert.Equal(-1, pages.active_page);
+    }
+
     static readonly GameTime Frame = new GameTime(TimeSpan.Zero, TimeSpan.FromSeconds(1 / 60.0));
 
     static bool Stopped { get { return GameDriver.Get<bool>(TheBall, "_stopped"); } }
@@ -112,6 +185,14 @@ public class AstralCatapultTests : IDisposable
         Assert.Equal(new Vector2(116 + 24, -448 + 24), TheBall.GetPositionCentered());
         GameDriver.Frames(game, 5);
         Assert.Equal(new Vector2(140, -424), TheBall.GetPositionCentered());
+
+        // Let go where the drag began: a launch at zero power, and the ball settles again.
+        GameDriver.Set(TheBall, "_mouseDown", true);
+        GameDriver.Set(TheBall, "_mouseStartClick", Mouse.GetState().Position.ToVector2());
+        GameDriver.Set(TheBall, "_gObjClick", Enumerable.Repeat(-1, BallProperties.aimPredCount).ToArray());
+        GameDriver.Frames(game, 10);
+        Assert.True(Stopped);
+        Assert.Equal(140, TheBall.GetPositionCentered().X);
 
         // Up and to the left: the left edge turns it back and gravity slows its rise.
         TheBall.LaunchBall(new Vector2(-600, -300));
@@ -210,6 +291,8 @@ public class AstralCatapultTests : IDisposable
         GameDriver.Press(game, Keys.Enter);
         Assert.True(Sounds.IsMuted);
         Assert.Equal("Unmute Audio", Label(options, 0));
+        Assert.Equal(0f, Sounds.GetSoundObject(GameDriver.Get<int>(TheBall, "ballcollsion_hit")).vget_volume());
+        Sounds.GetSoundObject(GameDriver.Get<int>(TheBall, "ballcollsion_hit")).vloop(true);
         Assert.Equal(0f, Sounds.GetSoundObject(GameDriver.Get<int>(TheBall, "ballcollsion_hit")).vget_volume());
 
         Choose(1);
@@ -405,6 +488,21 @@ public class AstralCatapultTests : IDisposable
     }
 
     [Fact]
+    public void ATiltedPlatformBouncesTheBallOffItsTiltedFace()
+    {
+        Play();
+        GraphicsManager graphics = Graphics;
+        Platform mud = new Platform();
+        mud.Init(new Vector2(200, -300), new Vector2(80, 24), 1, ref graphics);
+        mud.SetRotation(0.5f);
+        TheBall.LaunchBall(new Vector2(0, 300));
+        TheBall.SetPos(new Vector2(240, -330));
+        TheBall.DetectPlatformCollisions(new[] { mud }, Frame);
+        Assert.True(TheBall.GetVelocity().X > 0);
+        Assert.True(TheBall.GetVelocity().Y < 0);
+    }
+
+    [Fact]
     public void FallingBelowTheWorldOrStallingRespawnsTheBall()
     {
         Play();
@@ -494,6 +592,10 @@ public class AstralCatapultTests : IDisposable
         Collect(3);
         Assert.Equal(16f, BallProperties.RADIUS);
         Assert.Equal(popupsShown + 4, GameDriver.Get<int>(Popups, "S_ID"));
+        // The ball stops shrinking at a radius of 4.
+        for (int i = 0; i < 4; i++)
+            Collect(3);
+        Assert.Equal(4f, BallProperties.RADIUS);
 
         Powerup.resetcollectedpowerups();
         Assert.Equal(24f, BallProperties.RADIUS);
