@@ -61,6 +61,13 @@ public class BrickBreakerTests
 
             GameDriver.Press(game, Keys.Enter);
             Assert.IsType<GamePlay>(Scene(game));
+
+            // Removing scenes goes back down the stack; with none left the game quits.
+            Game1.SceneManager.RemoveScene();
+            Assert.IsType<MainMenu>(Scene(game));
+            Game1.SceneManager.RemoveScene();
+            game.RunOneFrame();
+            Assert.True(GameDriver.ExitRequested(game));
         }
     }
 

@@ -74,9 +74,9 @@ namespace XNAGame
         // Level Initialization
         public bool level_init(String fname, int level_number)
         {
-            // Old platforms and powerups are deleted only once a level has been loaded through
-            // here; before that CURRENT_LEVEL is 0 and both arrays are still null.
-            if (CURRENT_LEVEL > 0)
+            // Old platforms and powerups are deleted once a level has been loaded; before that
+            // both arrays are still null.
+            if (platformArray != null)
             {
                 foreach (Platform i in platformArray)
                     i.Delete();
@@ -123,12 +123,11 @@ namespace XNAGame
             graphicsMan.SetScroll(new Vector2(0, 1000));
 
             // Loads the specified level
-            if (levelName.Length > 0)
+            // The named level loads as level 0, so Restart and Replay reload its file and Next
+            // Level goes on to level 1. A level that can't be loaded starts the default new game.
+            if (levelName.Length > 0 && level_init(levelName, 0))
             {
                 init_user_interface(false);
-                // This path calls LoadLevel directly, so CURRENT_LEVEL stays 0 and
-                // CURRENT_LEVEL_FILE stays empty.
-                LoadLevel(levelName);
                 SetGameState(GameState.gameplay);
             }
             else // Default New Game Mode
@@ -211,9 +210,10 @@ namespace XNAGame
                     break;
 
                 case GameState.levelComplete:
-                    // This runs every frame while the level is complete, keeping the win menu
-                    // active and the world frozen.
-                    menuman.SetActiveMenu(win_menu_id);
+                    // This runs every frame while the level is complete, keeping the world frozen
+                    // and the win menu active unless the pause menu was opened over it.
+                    if (menuman.GetActiveMenu() == -1)
+                        menuman.SetActiveMenu(win_menu_id);
                     shouldUpdate = false;
                     graphicsMan.doUpdate = false;
                     break;

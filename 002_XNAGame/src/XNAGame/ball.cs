@@ -222,8 +222,9 @@ namespace XNAGame
                         powerModifier = 1 * BallProperties.launchpower;
                     }
                     
-                    // A zero-length drag divides by zero here, leaving a NaN vector.
-                    aimDir /= aimDir.Length(); //into unit vector
+                    // A zero-length drag stays a zero vector, at zero power.
+                    if (aimDirLength > 0)
+                        aimDir /= aimDirLength; //into unit vector
                     aimDir *= powerModifier;
                     for (int i = 0; i < BallProperties.aimPredCount; i++)
                     {
@@ -256,7 +257,8 @@ namespace XNAGame
                     powerModifier = 1 * BallProperties.launchpower;
                 }
                 Vector2 launchVector;
-                aimDir /= aimDir.Length(); //into unit vector
+                if (aimDirLength > 0)
+                    aimDir /= aimDirLength; //into unit vector
                 aimDir *= powerModifier;
                 launchVector = -aimDir;                
                 LaunchBall(launchVector);
@@ -620,7 +622,7 @@ namespace XNAGame
         {
             Matrix mat = Matrix.CreateRotationZ(rotation);
             Vector2 posRelPlat = pos - Platformcenter;
-            posRelPlat = Vector2.Transform(posRelPlat, -mat);
+            posRelPlat = Vector2.Transform(posRelPlat, Matrix.Invert(mat));
             //Platform will now be unrotated
             Vector2 closestpt = findclosestpointtoplatform(posRelPlat, new Vector2(0, 0), dimensions,out intersected);
             closestpt = Vector2.Transform(closestpt, mat);
@@ -632,13 +634,15 @@ namespace XNAGame
         {
             dimensions = dimensions/2;
             Vector2 lookupResults = pos - Platformcenter;
-            // Inside the box both axes snap to the nearest face on the sign side; outside, only
-            // the exceeding axes are clamped. A zero sign gives the centre on that axis.
+            // Inside the box only the axis of the nearest face snaps to that face, on the sign
+            // side; outside, only the exceeding axes are clamped. A zero sign gives the centre on
+            // that axis.
             intersected = ((Math.Abs(lookupResults.X) < dimensions.X)&&(Math.Abs(lookupResults.Y) < dimensions.Y));
+            bool nearestX = (dimensions.X - Math.Abs(lookupResults.X)) < (dimensions.Y - Math.Abs(lookupResults.Y));
             Vector2 XYabs = lookupResults;
-            if (!(Math.Abs(lookupResults.X) < dimensions.X) || intersected)
+            if (!(Math.Abs(lookupResults.X) < dimensions.X) || (intersected && nearestX))
             { XYabs.X = dimensions.X*Math.Sign(lookupResults.X); }
-            if (!(Math.Abs(lookupResults.Y) < dimensions.Y) || intersected)
+            if (!(Math.Abs(lookupResults.Y) < dimensions.Y) || (intersected && !nearestX))
             { XYabs.Y = dimensions.Y*Math.Sign(lookupResults.Y); }
             return Platformcenter + XYabs;
         }

@@ -133,6 +133,7 @@ namespace XNAGAME.Scene
 
         private void UpdateBlock()
         {
+            Vector2 flip = Vector2.One;
             foreach (GameObject block in blocks)
             {
                 if (block.alive && Collide(block, ball))
@@ -142,15 +143,15 @@ namespace XNAGAME.Scene
                     // is flipped.
                     if (Math.Abs(Vector2.Distance(block.position + block.center, ball.position + ball.center)) < ball.center.X + block.center.X)
                     {
-                        ball.velocity.Y = ball.velocity.Y * -1;
+                        flip.Y = -1;
                     }
                     else
                     {
-                        ball.velocity.X = ball.velocity.X * -1;
+                        flip.X = -1;
                     }
 
-                    // Several blocks can be hit in the same frame, and each one flips the ball
-                    // again.
+                    // Several blocks can be hit in the same frame; each breaks, but the ball
+                    // turns only once on each axis.
                     block.alive = false;
 
                     score++;
@@ -158,6 +159,7 @@ namespace XNAGAME.Scene
                 }
 
             }
+            ball.velocity *= flip;
         }
 
         private void UpdateBar(KeyboardState keyboardState)

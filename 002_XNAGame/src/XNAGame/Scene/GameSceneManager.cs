@@ -50,9 +50,10 @@ namespace XNAGAME.Scene
 
         public void RemoveScene()
         {
-            // The popped scene is removed from Components; Peek afterwards needs at least one
-            // scene left below it.
+            // The popped scene is removed from Components; with no scene left below it, Update
+            // quits the game.
             this.Game.Components.Remove(SceneStack.Pop());
+            if (SceneStack.Count == 0) return;
             NowGameScene = SceneStack.Peek();
             this.Game.Components.Add(NowGameScene);
         }
