@@ -117,7 +117,6 @@ namespace XNAGAME
         {
             this.Sprite.Begin();
 
-            Vector2 position = new Vector2(0, 0);
             // The background is stretched to a fixed 800x500 area regardless of the texture's own
             // size.
             Rectangle r_source = new Rectangle(0, 0, 800, 500);

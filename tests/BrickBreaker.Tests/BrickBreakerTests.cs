@@ -99,11 +99,11 @@ public class BrickBreakerTests
             object ball = GameDriver.Get<object>(round, "ball");
             Vector2 start = GameDriver.Get<Vector2>(ball, "position");
             GameDriver.Frames(game, 3);
-            Assert.True(GameDriver.Get<bool>(round, "enter"));
+            Assert.True(GameDriver.Get<bool>(round, "paused"));
             Assert.Equal(start, GameDriver.Get<Vector2>(ball, "position"));
 
             GameDriver.Press(game, Keys.Down);
-            Assert.False(GameDriver.Get<bool>(round, "enter"));
+            Assert.False(GameDriver.Get<bool>(round, "paused"));
             Assert.NotEqual(start, GameDriver.Get<Vector2>(ball, "position"));
 
             object block = BlockAt(round, 3, 0);

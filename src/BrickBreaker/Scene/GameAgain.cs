@@ -30,9 +30,6 @@ namespace XNAGAME.Scene
             spriteBatch = new SpriteBatch(this.GraphicsDevice);
             mySpriteTexture = Game.Content.Load<Texture2D>("gamewi");
             font = Game1.DefaultFont;
-            // Computed but never used; the message is centred on the fixed point (400, 300)
-            // instead.
-            Vector2 ScreemCenter = new Vector2(Game.GraphicsDevice.ScissorRectangle.Width / 2, Game.GraphicsDevice.ScissorRectangle.Height / 2);
             Vector2 center = font.MeasureString(Message) / 2;
             // Ceiling rounds the position up to whole pixels; a 200x20 message gives (300, 290).
             MessageVector = new Vector2((float)System.Math.Ceiling(400 - center.X), (float)System.Math.Ceiling(300 - center.Y));
@@ -44,14 +41,13 @@ namespace XNAGAME.Scene
 
         {
            KeyboardState curKeyboardState = Keyboard.GetState();
-           KeyboardState curKeyboardState1 = Keyboard.GetState();
             if (curKeyboardState.IsKeyDown(Keys.Enter))
             {
                // Pops scenes down to MainMenu, so the finished GamePlay and this screen are
                // dropped from the stack.
                Game1.SceneManager.Back("MainMenu");
             }
-            if (curKeyboardState1.IsKeyDown(Keys.Escape))
+            if (curKeyboardState.IsKeyDown(Keys.Escape))
             {
                 this.Game.Exit();
 
@@ -62,7 +58,6 @@ namespace XNAGAME.Scene
         {
             this.Sprite.Begin();
 
-            Vector2 position = new Vector2(0, 0);
             // Starts at x = -10 and is 810 wide, so the image is pushed 10 pixels past the left
             // edge.
             Rectangle r_source = new Rectangle(-10, 0, 810, 480);

@@ -29,8 +29,6 @@ namespace XNAGAME.Scene
             spriteBatch = new SpriteBatch(this.GraphicsDevice);
             mySpriteTexture = Game.Content.Load<Texture2D>("gameov");
             font = Game1.DefaultFont;
-            // Computed but never used; the position comes from the fixed centre (400, 300).
-            Vector2 ScreemCenter = new Vector2(Game.GraphicsDevice.ScissorRectangle.Width / 2, Game.GraphicsDevice.ScissorRectangle.Height / 2);
             Vector2 center = font.MeasureString(Message) / 2;
             // With a 220x20 message this gives (290, 290), the top-left corner for centring on
             // (400, 300).
@@ -44,14 +42,13 @@ namespace XNAGAME.Scene
         public override void Update(GameTime gameTime)
         {
             KeyboardState curKeyboardState = Keyboard.GetState();
-            KeyboardState curKeyboardState1 = Keyboard.GetState();
             if (curKeyboardState.IsKeyDown(Keys.Enter))
             {
                // Back("MainMenu") drops this screen and the lost GamePlay, so Enter always starts
                // from a fresh menu.
                Game1.SceneManager.Back("MainMenu");
             }
-            if (curKeyboardState1.IsKeyDown(Keys.Escape))
+            if (curKeyboardState.IsKeyDown(Keys.Escape))
             {
                 this.Game.Exit();
 
@@ -63,7 +60,6 @@ namespace XNAGAME.Scene
         {
             this.Sprite.Begin();
 
-            Vector2 position = new Vector2(0, 0);
             Rectangle r_source = new Rectangle(0, 0, 800, 480);
             this.Sprite.Draw(mySpriteTexture, r_source, Color.White);
             // Draws its own literal, not Message, so this text and the MessageVector computed from

@@ -27,7 +27,7 @@ namespace XNAGAME.Scene
         private GameObject[,] blocks;
 
 
-        private bool enter = false;
+        private bool paused = false;
 
         #region XNA Methods
         public GamePlay(Microsoft.Xna.Framework.Game game)
@@ -94,7 +94,7 @@ namespace XNAGAME.Scene
             }
 
             // The round starts paused, with the prompt shown, until Down is pressed.
-            BeginEnter();
+            BeginPause();
         }
 
         protected override void UnloadContent()
@@ -110,21 +110,21 @@ namespace XNAGAME.Scene
         public override void Update(GameTime gameTime)
         {
             KeyboardState nowKeyboardState = Keyboard.GetState();
-            // Down toggles the pause even while paused, so it is checked before the !enter guard.
-            checkEnterKey(nowKeyboardState);
+            // Down toggles the pause even while paused, so it is checked before the !paused guard.
+            checkPauseKey(nowKeyboardState);
 
-            if (!enter)
+            if (!paused)
             {
                 UpdateBall();
                 UpdateBlock();
                 UpdateBar(nowKeyboardState);
 
-                // Each block scores 1 and there are 20 blocks, so 20 means every block is gone.
-                if (score >= 20)
+                // Each block scores 1, so a score of one per block means every block is gone.
+                if (score >= blocksRows * blocksColumns)
                 {
                     Game1.SceneManager.AddScene(new GameAgain(Game));
                     // Pauses this scene so that it is idle if it is ever shown again.
-                    BeginEnter();
+                    BeginPause();
 
                 }
 
@@ -233,7 +233,7 @@ namespace XNAGAME.Scene
                     // The whole ball row is checked, so missing the bar here ends the round right
                     // away.
                     Game1.SceneManager.AddScene(new GameOver(Game));
-                    BeginEnter();
+                    BeginPause();
                 }
 
             }
@@ -252,36 +252,36 @@ namespace XNAGAME.Scene
         }
 
         /// <summary>
-        /// enter is true while paused; the update step is skipped and the prompt is drawn.
+        /// While paused, the update step is skipped and the prompt is drawn.
         /// </summary>
-        private void BeginEnter()
+        private void BeginPause()
         {
-            enter = true;
+            paused = true;
         }
 
-        private void EndEnter()
+        private void EndPause()
         {
-            enter = false;
+            paused = false;
         }
 
-        private void checkEnterKey(KeyboardState keyboardState)
+        private void checkPauseKey(KeyboardState keyboardState)
         {
-            // Despite the names, the toggle key is Down, which matches the prompt text; this is
-            // edge-detected against enterKeyDown.
-            bool IsEnterKeyDown = keyboardState.IsKeyDown(Keys.Down);
-            if (!enterKeyDown && IsEnterKeyDown)
+            // The pause key is Down, which matches the prompt text; it is edge-detected against
+            // pauseKeyDown.
+            bool IsPauseKeyDown = keyboardState.IsKeyDown(Keys.Down);
+            if (!pauseKeyDown && IsPauseKeyDown)
             {
-                if (!enter)
+                if (!paused)
                 {
-                    BeginEnter();
+                    BeginPause();
                 }
                 else
-                    EndEnter();
+                    EndPause();
             }
-            enterKeyDown = IsEnterKeyDown;
+            pauseKeyDown = IsPauseKeyDown;
         }
 
-        private bool enterKeyDown = false;
+        private bool pauseKeyDown = false;
         #endregion
 
         #region Draw Method
@@ -304,12 +304,12 @@ namespace XNAGAME.Scene
                     spriteBatch.Draw(block.sprite, block.position, Color.White);
                 }
             }
-            if (enter)
+            if (paused)
             {
                 // Origin is half the measured text size, so the text is centred on the viewport at
                 // 1.2x scale.
                 spriteBatch.DrawString
-                (font, strMsg, new Vector2((float)viewportRect.Center.X, (float)viewportRect.Center.Y), Color.Red, 0,
+                (font, strMsg, new Vector2(viewportRect.Center.X, viewportRect.Center.Y), Color.Red, 0,
                 font.MeasureString(strMsg) / 2, 1.2f, SpriteEffects.None, 0);
             }
             spriteBatch.End();
