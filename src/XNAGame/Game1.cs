@@ -248,7 +248,7 @@ namespace XNAGame
         public void PauseGame()
         {
             menuman.DeactivateAllMenus();
-            shouldUpdate = false; ;
+            shouldUpdate = false;
             graphicsMan.doUpdate = false;
         }
 
@@ -308,18 +308,18 @@ namespace XNAGame
             // Sets the title of the window
             Window.Title = window_title;
 
-            string ExampleArg = "";
+            string levelArg = "";
 
             //Set variable from console args
             if (_args.Length == 2)
             {
                 if (_args[0] == "-l")
-                    ExampleArg = _args[1];
+                    levelArg = _args[1];
             }
 
 
             // An empty name sends game_init down the default main menu path.
-            game_init(ExampleArg);
+            game_init(levelArg);
 
             base.Initialize();
         }
@@ -734,12 +734,12 @@ namespace XNAGame
                 if (soundMan.IsMuted)
                 {
                     soundMan.UnmuteAll();
-                    ((UITextbox)(object)(optionsmenu.GetMenuItem(i_mute))).SetText("Mute Audio");
+                    ((UITextbox)optionsmenu.GetMenuItem(i_mute)).SetText("Mute Audio");
                 }
                 else
                 {
                     soundMan.MuteAll();
-                    ((UITextbox)(object)(optionsmenu.GetMenuItem(i_mute))).SetText("Unmute Audio");
+                    ((UITextbox)optionsmenu.GetMenuItem(i_mute)).SetText("Unmute Audio");
                 }
             }));
 

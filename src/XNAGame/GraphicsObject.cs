@@ -56,7 +56,7 @@ namespace XNAGame
         float timeBetweenNewParticles;
 
         //particle emitter types
-        const int EMITTER_TRAIL = 1; //particle emitter spews forth particles in a trail.
+        public const int EMITTER_TRAIL = 1; //particle emitter spews forth particles in a trail.
         public int particleEmitterMode;
         float particleEmitterDirection;
         float particleEmitterDispersalAngle;
@@ -357,7 +357,7 @@ namespace XNAGame
             {
                 // Milliseconds covers only the sub-second part of the elapsed time, so a frame of
                 // one second or more is under-counted. For example, 16 ms gives ms = 0.016.
-                float ms = (float)((float)gt.ElapsedGameTime.Milliseconds / 1000.0);
+                float ms = (float)(gt.ElapsedGameTime.Milliseconds / 1000.0);
                 //integrate the data
                 pos = pos + (vel * ms) + (0.5f * acc * (ms*ms));
                 vel = vel + (acc * ms);
@@ -375,7 +375,7 @@ namespace XNAGame
                             timeSinceLastUpdate -= timeBetweenNewParticles;
                             // The direction is spread evenly across the dispersal angle centred on
                             // the emitter direction, in steps of 1/1000 of the angle.
-                            float dir = particleEmitterDirection - particleEmitterDispersalAngle * 0.5f + particleEmitterDispersalAngle * ((float)rand.Next(1000) / 1000.0f);
+                            float dir = particleEmitterDirection - particleEmitterDispersalAngle * 0.5f + particleEmitterDispersalAngle * (rand.Next(1000) / 1000.0f);
                             Vector2 veltoUse = new Vector2((float)Math.Cos(dir) * particleEmitterSpeed, (float)Math.Sin(dir) * particleEmitterSpeed);
                             SpawnParticle(pos, veltoUse, color, 32, 2.1f);
                         }
@@ -384,7 +384,6 @@ namespace XNAGame
                     for (int i = 0; i < MAX_PARTICLES; ++i)
                     {
                         particleArray[i].timeSpentAlive += ms;
-                        float amtLeft = particleArray[i].timeSpentAlive;
                     }
                 }
             }
@@ -410,9 +409,7 @@ namespace XNAGame
 
             //inc the current alive particle id
             currentParticle += 1;
-            // 99 is the last index of a MAX_PARTICLES-sized array; it would need to change if that
-            // constant did.
-            if (currentParticle > 99)
+            if (currentParticle >= MAX_PARTICLES)
                 currentParticle = 0;
         }
         public void SpawnExplosion(Vector2 pPos, Color pCol, int numParticles)
@@ -434,7 +431,7 @@ namespace XNAGame
             timeSinceLastUpdate = 0;
             // Turns a rate into an interval, e.g. 20 per second gives 0.05 s; a rate of 0 divides
             // by zero and gives infinity, so no particles are ever spawned.
-            timeBetweenNewParticles = 1.0f / (float)numParticlesASecond;
+            timeBetweenNewParticles = 1.0f / numParticlesASecond;
 
             //EMITTER_TRAIL to 1
             particleEmitterMode = EMITTER_TRAIL;

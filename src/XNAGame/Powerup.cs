@@ -87,15 +87,15 @@ namespace XNAGame
             }
         }
         /// <summary>
-        /// Applies the effect of powerup type _type at the given level to the shared
+        /// Applies the effect of powerup type powerupType at the given level to the shared
         /// BallProperties; level 0 means the base state. Unknown types fall through the switch and
         /// return false. Several cases write BallProperties.texture, so the last type cast decides
         /// which ball texture shows.
         /// </summary>
-        public static bool CastPowerupEffect(int _type, int level)
+        public static bool CastPowerupEffect(int powerupType, int level)
         {
             bool bChanged = false;
-            switch(_type)
+            switch(powerupType)
             {
                 //TRAIL
                 case 0:
@@ -243,9 +243,9 @@ namespace XNAGame
             gman.RemoveGraphicsObject(_gOID);
             // The particle system gets its own graphics object; LoadAsParticleSystem adds another
             // MAX_PARTICLES objects for the individual particles.
-            int smallestLevel = gman.AddGraphicsObject();
-            gman.GetGraphicsObject(smallestLevel).LoadAsParticleSystem();
-            gman.GetGraphicsObject(smallestLevel).SpawnExplosion(_pos, PowerupData[_type]._col, 10);
+            int explosionID = gman.AddGraphicsObject();
+            gman.GetGraphicsObject(explosionID).LoadAsParticleSystem();
+            gman.GetGraphicsObject(explosionID).SpawnExplosion(_pos, PowerupData[_type]._col, 10);
 
             //this updates the powerup array.
             //if we have not already collected the type of powerup we wish to collect, add it to the array
@@ -332,7 +332,6 @@ namespace XNAGame
             //adjust popup_txt position...
 
             Vector2 p_pos = popup_back.GetGraphicsObject().GetPosition();
-            Vector2 txt_size = popup_txt.GetGraphicsObject().GetSpriteFont().MeasureString(popup_txt.GetText());
             Vector2 p_size = popup_back.GetGraphicsObject().GetSize();
             // The text sits 50 right and 20 down from the background's top-left corner, leaving
             // room for the icon placed 15,15 in.

@@ -18,7 +18,7 @@ namespace XNAGame
             {
                 if (sei != null) { sei.Stop(); sei.Dispose(); }
                 p_sf = (SoundEffect)o;
-                sei = ((SoundEffect)o).CreateInstance();
+                sei = p_sf.CreateInstance();
             }
         }
         public override SoundState vstate()

@@ -182,8 +182,7 @@ namespace XNAGame
         public void update(GameTime dt,GraphicsManager grMan)
         {
             //Aimer Start
-            MouseState ms = new MouseState();
-            ms = Mouse.GetState();
+            MouseState ms = Mouse.GetState();
             // A new press while stopped creates aimPredCount dot objects; _mouseDown keeps them
             // from being created again on later frames.
             if (ms.LeftButton == ButtonState.Pressed && !_mouseDown && _stopped)
@@ -219,7 +218,7 @@ namespace XNAGame
                     }
                     else
                     {
-                        powerModifier = 1 * BallProperties.launchpower;
+                        powerModifier = BallProperties.launchpower;
                     }
                     
                     // A zero-length drag stays a zero vector, at zero power.
@@ -254,7 +253,7 @@ namespace XNAGame
                 }
                 else
                 {
-                    powerModifier = 1 * BallProperties.launchpower;
+                    powerModifier = BallProperties.launchpower;
                 }
                 Vector2 launchVector;
                 if (aimDirLength > 0)
@@ -352,9 +351,9 @@ namespace XNAGame
                 _GOball.SetRotation(_GOball.GetRotation() + distance * MathHelper.TwoPi * (float)dt.ElapsedGameTime.TotalSeconds);
 
                 //world boundries
-                if ((GetPosition().X + BallProperties.RADIUS) > 480.0f)
+                if ((GetPosition().X + BallProperties.RADIUS) > Game1.WINDOW_WIDTH)
                 {
-                    _GOball.SetPosition(new Vector2(480.0f - BallProperties.RADIUS, GetPosition().Y));
+                    _GOball.SetPosition(new Vector2(Game1.WINDOW_WIDTH - BallProperties.RADIUS, GetPosition().Y));
                     // Reflection only when moving outward, so a ball already heading back is not
                     // flipped again.
                     if (_GOball.GetVelocity().X > 0)
@@ -378,9 +377,9 @@ namespace XNAGame
 
                 if (BallProperties.trailEnabled)
                 {
-                    // Emitter mode 1 emits while in flight; the else branch sets 0 to stop
+                    // The trail emits while in flight; the else branch sets mode 0 to stop
                     // emitting once stopped.
-                    graphicsMan.GetGraphicsObject(_gObjBalltrails).particleEmitterMode = 1;
+                    graphicsMan.GetGraphicsObject(_gObjBalltrails).particleEmitterMode = GraphicsObject.EMITTER_TRAIL;
                     graphicsMan.GetGraphicsObject(_gObjBalltrails).SetPosition(GetPositionCentered());
                 }
 
@@ -434,7 +433,7 @@ namespace XNAGame
             {
                 for (int i=0; i < platformArray.Length; i++)
                 {
-                    // Ghost platforms never collide and are skipped before any geometry work.
+                    // Non-solid platforms never collide and are skipped before any geometry work.
                     if (Platform.PlatformData[platformArray[i].GetPlatformType()]._collisiontype == Platform.PlatformCollisonType.nonsolid)
                     { continue; }
                                         
@@ -447,7 +446,7 @@ namespace XNAGame
                     {
                         //Move ball without changes in velocity
                         Vector2 Newpos = GetPositionCentered() + v * (TimeatCollision * 0.999f - 0.001f);
-                        _GOball.SetPosition(new Vector2(Newpos.X,Newpos.Y));
+                        _GOball.SetPosition(Newpos);
                         Vector2 pn = GetPositionCentered() - colpos;
                         Vector2 pnc = GetPositionCentered() - platformArray[i].GetPosCentered();
 
@@ -459,14 +458,14 @@ namespace XNAGame
                             {
                                 pn *= (BallProperties.RADIUS - pn.Length()) / pn.Length();
                                 Newpos = GetPosition() + pn;
-                                _GOball.SetPosition(new Vector2(Newpos.X, Newpos.Y));
+                                _GOball.SetPosition(Newpos);
 
                             }
                         }
                         switch (Platform.PlatformData[platformArray[i].GetPlatformType()]._collisiontype)
                         {
                             case Platform.PlatformCollisonType.safezone:
-                                // Top and checkpoint platforms catch the ball only when it falls
+                                // Safe and save platforms catch the ball only when it falls
                                 // onto them (v.Y > 0) with its centre within the platform width.
                                 if (v.Y > 0)
                                     if (Math.Abs(pnc.X) < platformArray[i].GetSize().X/2)
@@ -547,7 +546,7 @@ namespace XNAGame
                             if (dot < 0)
                             {
                                 _GOball.SetVelocity(v - 2 * dot * pn * BallProperties._elasticity +
-                                                    new Vector2((int) Math.Sign(v.X) * BallProperties._friction, 0));
+                                                    new Vector2(Math.Sign(v.X) * BallProperties._friction, 0));
                                 // The hit sound plays only for impacts whose squared normal speed
                                 // exceeds 2000, about 45 units per second.
                                 if ((dot * dot) > 2000)
@@ -633,18 +632,18 @@ namespace XNAGame
         private Vector2 findclosestpointtoplatform(Vector2 pos, Vector2 Platformcenter, Vector2 dimensions,out bool intersected)
         {
             dimensions = dimensions/2;
-            Vector2 lookupResults = pos - Platformcenter;
+            Vector2 offset = pos - Platformcenter;
             // Inside the box only the axis of the nearest face snaps to that face, on the sign
             // side; outside, only the exceeding axes are clamped. A zero sign gives the centre on
             // that axis.
-            intersected = ((Math.Abs(lookupResults.X) < dimensions.X)&&(Math.Abs(lookupResults.Y) < dimensions.Y));
-            bool nearestX = (dimensions.X - Math.Abs(lookupResults.X)) < (dimensions.Y - Math.Abs(lookupResults.Y));
-            Vector2 XYabs = lookupResults;
-            if (!(Math.Abs(lookupResults.X) < dimensions.X) || (intersected && nearestX))
-            { XYabs.X = dimensions.X*Math.Sign(lookupResults.X); }
-            if (!(Math.Abs(lookupResults.Y) < dimensions.Y) || (intersected && !nearestX))
-            { XYabs.Y = dimensions.Y*Math.Sign(lookupResults.Y); }
-            return Platformcenter + XYabs;
+            intersected = ((Math.Abs(offset.X) < dimensions.X)&&(Math.Abs(offset.Y) < dimensions.Y));
+            bool nearestX = (dimensions.X - Math.Abs(offset.X)) < (dimensions.Y - Math.Abs(offset.Y));
+            Vector2 closestOffset = offset;
+            if (!(Math.Abs(offset.X) < dimensions.X) || (intersected && nearestX))
+            { closestOffset.X = dimensions.X*Math.Sign(offset.X); }
+            if (!(Math.Abs(offset.Y) < dimensions.Y) || (intersected && !nearestX))
+            { closestOffset.Y = dimensions.Y*Math.Sign(offset.Y); }
+            return Platformcenter + closestOffset;
         }
 
         
@@ -656,7 +655,7 @@ namespace XNAGame
             bool col;
             Vector2 closestpoint;
             PositionAtCollision = new Vector2(0,0);
-            Vector2 thisCoat = GetPositionCentered();
+            Vector2 testPos = GetPositionCentered();
 
             // Shape 0 is an axis-aligned box, 1 a rotated box, 2 a mesh; mesh data wins over
             // rotation.
@@ -670,16 +669,16 @@ namespace XNAGame
                 col = false;
                 switch (shape)
                 {
-                    case 0: closestpoint = PositionAtCollision = findclosestpointtoplatform(thisCoat, plat.GetPosCentered(), plat.GetSize(), out col);
+                    case 0: closestpoint = PositionAtCollision = findclosestpointtoplatform(testPos, plat.GetPosCentered(), plat.GetSize(), out col);
                         break;
                      
-                    case 1: closestpoint = PositionAtCollision = findclosestpointtorotplat(thisCoat,plat.GetPosCentered(),plat.GetSize(),plat.GetRotation(),out col);
+                    case 1: closestpoint = PositionAtCollision = findclosestpointtorotplat(testPos,plat.GetPosCentered(),plat.GetSize(),plat.GetRotation(),out col);
                         break;
 
-                    case 2: closestpoint = PositionAtCollision = findClosestMesh(thisCoat, Platform.PlatformData[plat.GetPlatformType()]._collisondata, plat.GetPos(), plat.GetSize(),out col);
+                    case 2: closestpoint = PositionAtCollision = findClosestMesh(testPos, Platform.PlatformData[plat.GetPlatformType()]._collisondata, plat.GetPos(), plat.GetSize(),out col);
                         break;
 
-                    default: closestpoint = PositionAtCollision = findclosestpointtoplatform(thisCoat, plat.GetPosCentered(), plat.GetSize(), out col);
+                    default: closestpoint = PositionAtCollision = findclosestpointtoplatform(testPos, plat.GetPosCentered(), plat.GetSize(), out col);
                         break;
                 }
 
@@ -691,7 +690,7 @@ namespace XNAGame
                     return(true);
                 }
 
-                Vector2 diff = thisCoat - closestpoint;
+                Vector2 diff = testPos - closestpoint;
                 float _radius = BallProperties.RADIUS+0.01f;
                 if (diff.LengthSquared() < (_radius * _radius))
                 {
@@ -722,7 +721,7 @@ namespace XNAGame
                 }
 
 
-                thisCoat = GetPositionCentered() + _GOball.GetVelocity() * ((TCollisionDetected));
+                testPos = GetPositionCentered() + _GOball.GetVelocity() * ((TCollisionDetected));
                 currentTime = TCollisionDetected;
 
             }
@@ -739,13 +738,13 @@ namespace XNAGame
                     float y = powerupArray[i].getPos().Y - GetPositionCentered().Y;
 
                     float dist_sq = (x * x) + (y * y);
-                    // Power-up hit radius is ball RADIUS plus 16; collected ones are skipped so
-                    // sounds do not repeat.
-                    if (dist_sq < ((BallProperties.RADIUS+16)*(BallProperties.RADIUS+16)) && !powerupArray[i].iscollected()) //powerup collision 
+                    // Power-up hit radius is ball RADIUS plus POWERUP_RADIUS; collected ones are
+                    // skipped so sounds do not repeat.
+                    if (dist_sq < ((BallProperties.RADIUS+Powerup.POWERUP_RADIUS)*(BallProperties.RADIUS+Powerup.POWERUP_RADIUS)) && !powerupArray[i].iscollected()) //powerup collision 
                     {
                         soundMan.GetSoundObject(ballcollsion_powerup).vplay();
-                        GameControl bu = Program.game;
-                        if (powerupArray[i].collect(graphicsMan,ref bu))
+                        GameControl gameControl = Program.game;
+                        if (powerupArray[i].collect(graphicsMan,ref gameControl))
                             refreshballdata();   
                     }
 
